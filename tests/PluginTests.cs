@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using Rhino;
 using Rhino.ApplicationSettings;
+using Rhino.Commands;
 using Rhino.Display;
+using Rhino.PlugIns;
+using RhinoCodePlatform.Rhino3D.Projects.Plugin;
 using Xunit;
 
 // The plug-in and the Rhino stand-in hold static state: one test at a time.
@@ -102,10 +105,31 @@ public class PluginTests : IDisposable
         Assert.DoesNotContain("nu a fost găsit", text);
     }
 
+    static readonly string Scripturi = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src", "scripts");
+
     [Fact]
-    public void GetEmbeddedScript_NullPentruUnScriptNelivrat()
+    public void Comenzile_IsiScriuScriptulNeschimbatSiIlDauScriptEditorului()
     {
-        Assert.Null(Gazda.Porneste().GetEmbeddedScript("xNuExista.py"));
+        Gazda.Porneste();
+        string[] scripturi = Directory.GetFiles(Scripturi, "*.py");
+        Assert.Equal(18, scripturi.Length);
+        foreach (string script in scripturi)
+        {
+            string nume = Path.GetFileName(script);
+            Assert.Equal(Result.Success, Gazda.Ruleaza(Path.GetFileNameWithoutExtension(nume)));
+            string temp = Path.Combine(casa, "tmp", "IxleNia_Run", "ixlenia_cmd_" + nume);
+            Assert.Equal(File.ReadAllBytes(script), File.ReadAllBytes(temp));
+            Assert.Equal(new Guid("c9cba87a-23ce-4f15-a918-97645c05cde7"), PlugIn.Loaded.Last());
+            Assert.Equal($"_-ScriptEditor _Run \"{temp}\"", RhinoApp.Scripts.Last());
+        }
+    }
+
+    [Fact]
+    public void GetEmbeddedScript_TextulScriptuluiLivrat_NullPentruUnulNelivrat()
+    {
+        ProjectPlugin plugin = Gazda.Porneste();
+        Assert.Equal(File.ReadAllText(Path.Combine(Scripturi, "xBoard.py")), plugin.GetEmbeddedScript("xBoard.py"));
+        Assert.Null(plugin.GetEmbeddedScript("xNuExista.py"));
     }
 
     [Fact]
