@@ -20,10 +20,11 @@ public static class Gazda
     // comanda cu acest EnglishName dintre clasele Command ale plug-in-ului; null dacă nu există
     public static Result? Ruleaza(string nume)
     {
-        Type tip = typeof(ProjectPlugin).Assembly.GetTypes().FirstOrDefault(t =>
-            t.IsSubclassOf(typeof(Command)) && !t.IsAbstract &&
-            ((Command)Activator.CreateInstance(t)).EnglishName == nume);
-        return tip == null ? null : ((Command)Activator.CreateInstance(tip)).Run(new RhinoDoc());
+        Command comanda = typeof(ProjectPlugin).Assembly.GetTypes()
+            .Where(t => t.IsSubclassOf(typeof(Command)) && !t.IsAbstract)
+            .Select(t => (Command)Activator.CreateInstance(t))
+            .FirstOrDefault(c => c.EnglishName == nume);
+        return comanda?.Run(new RhinoDoc());
     }
 
     public static void Main(string[] args)
