@@ -137,8 +137,8 @@ namespace RhinoCodePlatform.Rhino3D.Projects.Plugin
             if (!File.Exists(f)) return null;
             // setari.json is read and parsed anew for each section. A malformed file throws here
             // and aborts the remaining steps through the catch in Aplica.
-            var doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(f));
-            return doc.RootElement.TryGetProperty(nume, out var el) ? el : (System.Text.Json.JsonElement?)null;
+            using var doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(f));
+            return doc.RootElement.TryGetProperty(nume, out var el) ? el.Clone() : (System.Text.Json.JsonElement?)null;
         }
 
         static int Aliasuri()
