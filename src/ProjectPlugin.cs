@@ -138,7 +138,7 @@ namespace RhinoCodePlatform.Rhino3D.Projects.Plugin
             // setari.json is read and parsed anew for each section. A malformed file throws here
             // and aborts the remaining steps through the catch in Aplica.
             using var doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(f));
-            return doc.RootElement.TryGetProperty(nume, out var el) ? el.Clone() : (System.Text.Json.JsonElement?)null;
+            return doc.RootElement.TryGetProperty(nume, out var el) ? el.Clone() : null;
         }
 
         static int Aliasuri()
