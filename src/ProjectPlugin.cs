@@ -280,9 +280,8 @@ namespace RhinoCodePlatform.Rhino3D.Projects.Plugin
 			{
 				Assembly asm = Assembly.GetExecutingAssembly();
 				string resourceFound = null;
-				string[] resourceNames = asm.GetManifestResourceNames();
 				
-				foreach (string name in resourceNames)
+				foreach (string name in asm.GetManifestResourceNames())
 				{
 					// The first resource whose name ends with the file name wins, so two scripts
 					// sharing a suffix would resolve to whichever is listed first.
